@@ -44,6 +44,7 @@ namespace AssemblyLanguageIDE
             StaticData.loadInfo.Load();
             InitializeComponent();
             Pages.CreateFile.CreateFileComplete += new Pages.CreateFile.CreateFileCompleteHandler(CreateFile_Complete);
+            Pages.OpenFile.CreateFileComplete += new Pages.OpenFile.CreateFileCompleteHandler(CreateFile_Complete);
             Pages.Editor.ChangePage += new Pages.Editor.ChangePageHandler(ChangePage);
             Pages.OpenFile.ChangePage += new Pages.OpenFile.ChangePageHandler(ChangePage);
             Pages.RecentFiles.ChangePage += new Pages.RecentFiles.ChangePageHandler(ChangePage);
@@ -58,7 +59,7 @@ namespace AssemblyLanguageIDE
                 StaticData.confString += line + "\r\n";
             reader.Close();
 
-            ContentSource = new Uri("Pages/HomePage.xaml", UriKind.Relative);
+            ContentSource = new Uri("Pages/WelcomePage.xaml", UriKind.Relative);
             AppearanceManager.Current.ThemeSource = new Uri("/FirstFloor.ModernUI;component/Assets/ModernUI.Black.xaml", UriKind.Relative);
             // The version check runs on a separate thread so a slow network does not hold up the
             // window.
@@ -99,8 +100,8 @@ namespace AssemblyLanguageIDE
         {
             String versionInfo = PostWebRequest("https://api.github.com/repos/zallatia/Assembly_Language_IDE/releases/latest", "", System.Text.Encoding.UTF8);
             // PostWebRequest returns the literal "error" on failure; this branch shows the message
-            // when that marker is absent.
-            if (versionInfo.IndexOf("error") == -1)
+            // then.
+            if (versionInfo == "error")
             { 
                 MessageBox.Show("网络连接错误", "提示"); 
             }
@@ -148,7 +149,7 @@ namespace AssemblyLanguageIDE
         #region 一些函数
         private void CreateFile_Complete(object sender, EventArgs e)
         {
-            ContentSource = new Uri("Pages/HomePage.xaml", UriKind.Relative);
+            ContentSource = new Uri("Pages/WelcomePage.xaml", UriKind.Relative);
         }
 
         /// <summary>

@@ -47,6 +47,8 @@ namespace AssemblyLanguageIDE.Pages
             MainWindow.SaveCodeEvent += SaveCode;
             SaveFile.SaveCodeEvent += SaveCode;
             CreateFile.ClearCodeEvent += ClearCodeEditor;
+            OpenFile.SaveCodeEvent += SaveCode;
+            OpenFile.ClearCodeEvent += ClearCodeEditor;
             OpenFile.SetText += SetText;
             Compile.SaveCode += SaveCodeAndCallBack;
             SaveFile.SaveAs += SaveAs;

@@ -49,7 +49,7 @@ namespace AssemblyLanguageIDE.Pages
             if (!DudgeSaved()) return;
             var dlg = new System.Windows.Forms.OpenFileDialog();
             dlg.RestoreDirectory = true;
-            dlg.Filter = @"|*.s";
+            dlg.Filter = "ASM文件(*.asm)|*.asm";
             // The dialog result is ignored; on cancel FileName stays empty, and OpenFileFunc then
             // switches to CreateFile.
             dlg.ShowDialog();

@@ -126,7 +126,7 @@ namespace AssemblyLanguageIDE.Pages
             if (!OpenFile.DudgeSaved()) return;
 
             // The page switches first and only then does the file load.
-            OnChangePage("OpenFile");
+            OnChangePage("/Pages/OpenFile.xaml");
             OpenFile.OpenFileFunc(filePath);
         }
 
