@@ -99,8 +99,7 @@ namespace AssemblyLanguageIDE
         private void CheckVersion()
         {
             String versionInfo = PostWebRequest("https://api.github.com/repos/zallatia/Assembly_Language_IDE/releases/latest", "", System.Text.Encoding.UTF8);
-            // PostWebRequest returns the literal "error" on failure; this branch shows the message
-            // then.
+            // PostWebRequest returns the literal "error" on failure, and only then is this shown.
             if (versionInfo == "error")
             { 
                 MessageBox.Show("网络连接错误", "提示"); 
