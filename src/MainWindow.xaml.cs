@@ -116,7 +116,7 @@ namespace AssemblyLanguageIDE
                 // Versions compare as doubles, so "0.10" counts as lower than "0.3".
                 if (versionInfoDouble < iAppVersion)
                 {
-                    System.Windows.MessageBox.Show("发现新版本更新: v" + latVersion, "提示");
+                    System.Windows.MessageBox.Show("发现新版本更新: v" + appVersion, "提示");
                     return;
                 }
                 if (versionInfoDouble < iLatVersion)

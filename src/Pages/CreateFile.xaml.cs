@@ -100,11 +100,10 @@ namespace AssemblyLanguageIDE.Pages
                 }
             }
 
-            // The path text must end in a separator, because parts are joined by plain
-            // concatenation: 'D:\code\' and 'hello' give 'D:\code\hello.asm'.
-            StaticData.CurrentFileName = textBoxPath.Text + textBoxFileName.Text + ".asm";
-            string filePath =  StaticData.CurrentFileName;
-            if (File.Exists(StaticData.CurrentFileName))
+            // Path.Combine adds the separator when the path text has none: 'D:\code' and 'hello'
+            // give 'D:\code\hello.asm'.
+            string filePath = System.IO.Path.Combine(textBoxPath.Text, textBoxFileName.Text + ".asm");
+            if (File.Exists(filePath))
             {
                 MessageBoxResult res = FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("当前文件已存在，是否覆盖？", "提示", MessageBoxButton.YesNo);
                 if (res != MessageBoxResult.Yes)
@@ -112,9 +111,20 @@ namespace AssemblyLanguageIDE.Pages
             }
             // FileMode.Create makes the file, or truncates an existing one to zero length. Closing
             // it at once leaves an empty file and no open handle.
-            StaticData.OutputStream = new FileStream(StaticData.CurrentFileName, FileMode.Create, FileAccess.ReadWrite);
+            try
+            {
+                StaticData.OutputStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
+            }
+            catch (Exception ex)
+            {
+                FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("文件存储失败：\r\n" + ex.Message, "提示", MessageBoxButton.OK);
+                return;
+            }
             StaticData.OutputStream.Close();
 
+            // The new name is taken only once the file exists, so an open file keeps its own name
+            // when creation stops above.
+            StaticData.CurrentFileName = filePath;
             StaticData.isEditing = true;
             OnClearCode();
             // Entries are keyed by file name without extension, so a same-named file elsewhere

@@ -170,8 +170,8 @@ namespace AssemblyLanguageIDE.Pages
         }
 
         /// <summary>
-        /// Clearing first and then appending fires TextChanged twice, so notSaved is set for a
-        /// freshly loaded file.
+        /// Clearing first and then appending fires TextChanged twice, so notSaved is set here;
+        /// OpenFileFunc clears it once the file is loaded.
         /// </summary>
         private void SetText(string content)
         {

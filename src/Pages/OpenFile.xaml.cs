@@ -113,6 +113,8 @@ namespace AssemblyLanguageIDE.Pages
                     Editor.timer.Start();
                     OnSetText(text);
                     StaticData.isEditing = true;
+                    // Loading the text marks it changed in the editor; the file as read is saved.
+                    StaticData.notSaved = false;
                     string fileName = Path.GetFileNameWithoutExtension(filePath);
                     // Keyed by name without extension, so two files with the same name in
                     // different folders share one entry and the later path replaces the earlier;

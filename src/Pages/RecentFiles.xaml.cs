@@ -159,6 +159,8 @@ namespace AssemblyLanguageIDE.Pages
 
         private void RemoveFromList(string key)
         {
+            // Files added to an empty list are not selected, so then there is no row to remove.
+            if (listBoxFiles.SelectedIndex == -1) return;
             StaticData.loadInfo.fileDic.Remove(key);
             StaticData.loadInfo.Save();
             // The row removed is the current selection, not one looked up by key.

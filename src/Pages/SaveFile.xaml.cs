@@ -68,9 +68,9 @@ namespace AssemblyLanguageIDE.Pages
             }
 
             // Recovers the folder as the text before the file name: 'D:\code\hello.asm' gives
-            // 'hello', index 8, folder 'D:\code\'.
-            string fileName = System.IO.Path.GetFileNameWithoutExtension(StaticData.CurrentFileName);
-            int tempIndex = StaticData.CurrentFileName.IndexOf(fileName + ".asm");
+            // 'hello.asm', index 8, folder 'D:\code\'.
+            string fileName = System.IO.Path.GetFileName(StaticData.CurrentFileName);
+            int tempIndex = StaticData.CurrentFileName.LastIndexOf(fileName);
             string filePath = StaticData.CurrentFileName.Substring(0, tempIndex);
             if (!Directory.Exists(filePath))
             {
@@ -81,6 +81,7 @@ namespace AssemblyLanguageIDE.Pages
                 catch (Exception ex)
                 {
                     FirstFloor.ModernUI.Windows.Controls.ModernDialog.ShowMessage("文件存储失败：\r\n" + ex.Message, "提示", MessageBoxButton.OK);
+                    return;
                 }
             }
 
