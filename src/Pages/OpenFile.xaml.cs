@@ -39,14 +39,14 @@ namespace AssemblyLanguageIDE.Pages
         {
             // Stops when the user cancels the unsaved-changes prompt, leaving the current file
             // open.
-            if (!DudgeSaved()) return;
+            if (!JudgeSaved()) return;
             OpenFileFunc(filePath);
             Console.WriteLine("打开：{0}", filePath);
         }
 
         private void buttonOpenFile_Click(object sender, RoutedEventArgs e)
         {
-            if (!DudgeSaved()) return;
+            if (!JudgeSaved()) return;
             var dlg = new System.Windows.Forms.OpenFileDialog();
             dlg.RestoreDirectory = true;
             dlg.Filter = "ASM文件(*.asm)|*.asm";
@@ -62,7 +62,7 @@ namespace AssemblyLanguageIDE.Pages
         /// reset the editing state and clear the editor. Without unsaved edits it returns true at
         /// once.
         /// </summary>
-        public static bool DudgeSaved()
+        public static bool JudgeSaved()
         {
             if (StaticData.isEditing && StaticData.notSaved)
             {

@@ -122,8 +122,8 @@ namespace AssemblyLanguageIDE.Pages
                 return;
             }
             
-            // Opening stops here when OpenFile.DudgeSaved returns false.
-            if (!OpenFile.DudgeSaved()) return;
+            // Opening stops here when OpenFile.JudgeSaved returns false.
+            if (!OpenFile.JudgeSaved()) return;
 
             // The page switches first and only then does the file load.
             OnChangePage("/Pages/OpenFile.xaml");
