@@ -76,14 +76,14 @@ namespace AssemblyLanguageIDE.Pages
         {
             int width = mainWindowSize.Width;
             int height = mainWindowSize.Height;
-            double w1 = 1400.0/1600.0;
-            double h1 = 920.0/1120.0;
-            const double w2 = 1400.0/1600.0;
-            const double h2 = 0.8042857142857143;
-            Width = (width)*w1;
-            Height = (height)*h1;
-            codeEditor.Width = (width)*w2;
-            codeEditor.Height = (height)*h2;
+            double widthCoefficient = 1400.0/1600.0;
+            double heightCoefficient = 920.0/1120.0;
+            const double editorWidthCoefficient = 1400.0/1600.0;
+            const double editorHeightCoefficient = 0.8042857142857143;
+            Width = width*widthCoefficient;
+            Height = height*heightCoefficient;
+            codeEditor.Width = width*editorWidthCoefficient;
+            codeEditor.Height = height*editorHeightCoefficient;
         }
 
         /// <summary>

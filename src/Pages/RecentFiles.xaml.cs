@@ -59,15 +59,15 @@ namespace AssemblyLanguageIDE.Pages
         private void MainWindow_MySizeChanged(System.Drawing.Size mainWindowSize)
         {
             int mainWindowWidth = mainWindowSize.Width;
-            int mainWindowHeigth = mainWindowSize.Height;
+            int mainWindowHeight = mainWindowSize.Height;
 
             // The page keeps the proportions of a 1225x690 page in a 1400x840 window. A 1920x1080
             // window gives about 1680x887.
             double widthCoefficient = 1225.0 / 1400.0;
-            double heigthCoefficient = 690.0 / 840.0;
+            double heightCoefficient = 690.0 / 840.0;
 
             Width = mainWindowWidth * widthCoefficient;
-            Height = mainWindowHeigth * heigthCoefficient;
+            Height = mainWindowHeight * heightCoefficient;
         }
 
         private void ListAdd(string key)
