@@ -13,11 +13,11 @@ namespace AssemblyLanguageIDE.Pages
     {
         public delegate void SaveCodeHandler();
         /// <summary>
-        /// SaveCode is answered by the Editor with SaveComplete, after which the file is assembled
-        /// and linked; SaveCode2 only has the Editor write the file.
+        /// SaveCodeAndCallBack is answered by the Editor with SaveComplete, after which the file
+        /// is assembled and linked; SaveCodeEvent only has the Editor write the file.
         /// </summary>
-        public static event SaveCodeHandler SaveCode;
-        public static event SaveCodeHandler SaveCode2;
+        public static event SaveCodeHandler SaveCodeAndCallBack;
+        public static event SaveCodeHandler SaveCodeEvent;
 
         public Compile()
         {
@@ -29,7 +29,7 @@ namespace AssemblyLanguageIDE.Pages
         {
             if (!FileOpened()) return;
             StaticData.saveFirstCall = true;
-            OnSaveCode();
+            OnSaveCodeAndCallBack();
         }
 
         private void Editor_SaveComplete()
@@ -40,7 +40,7 @@ namespace AssemblyLanguageIDE.Pages
         private void buttonRun_Click(object sender, RoutedEventArgs e)
         {
             if (!FileOpened()) return;
-            OnSaveCode2();
+            OnSaveCode();
             StartDosBox(true);
         }
 
@@ -80,19 +80,19 @@ namespace AssemblyLanguageIDE.Pages
             }
         }
 
-        private void OnSaveCode()
+        private void OnSaveCodeAndCallBack()
         {
-            if (SaveCode != null)
+            if (SaveCodeAndCallBack != null)
             {
-                SaveCode();
+                SaveCodeAndCallBack();
             }
         }
 
-        private void OnSaveCode2()
+        private void OnSaveCode()
         {
-            if (SaveCode2 != null)
+            if (SaveCodeEvent != null)
             {
-                SaveCode2();
+                SaveCodeEvent();
             }
         }
     }

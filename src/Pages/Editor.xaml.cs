@@ -50,10 +50,10 @@ namespace AssemblyLanguageIDE.Pages
             OpenFile.SaveCodeEvent += SaveCode;
             OpenFile.ClearCodeEvent += ClearCodeEditor;
             OpenFile.SetText += SetText;
-            Compile.SaveCode += SaveCodeAndCallBack;
+            Compile.SaveCodeAndCallBack += SaveCodeAndCallBack;
             SaveFile.SaveAs += SaveAs;
             MainWindow.MySizeChanged += MainWindow_MySizeChanged;
-            Compile.SaveCode2 += SaveCode;
+            Compile.SaveCodeEvent += SaveCode;
             // While StaticData.isInit is set, this asks for CreateFile to be shown; OpenFile
             // clears the flag on its first construction.
             if (StaticData.isInit)
